@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LevelManager : MonoBehaviour
+{
+    public GameObject[] Levels;
+}

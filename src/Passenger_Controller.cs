@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Passenger_Controller : MonoBehaviour
+{
+    public bool isOut;
+}
