@@ -114,6 +114,7 @@ public class CanvasMenu : MonoBehaviour {
     }
     public void Remove_Ads_btn()
     {
+        audioSource.PlayOneShot(buttonSound);
         TelneTroAds.Instance.Remove_Ads_Btn();
 
     }

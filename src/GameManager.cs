@@ -42,11 +42,13 @@ public class GameManager : MonoBehaviour
     IEnumerator HideMsnBrfLate()
     {
         yield return new WaitForSeconds(10f);
+        HideMsnBriefingNow();
     }
     public void ShowMsnBriefing()
     {
         gameMsgs.text = string.Empty;
         gameMsgs.text = lastMSg;
+        msnPanel.gameObject.SetActive(true);
         StartCoroutine(HideMsnBrfLate());
     }
     public void HideMsnBriefingNow()
@@ -134,11 +136,11 @@ public class GameManager : MonoBehaviour
     }
     public void BtnMoreGames()
     {
-       
+        TelneTroAds.Instance.MoreGamesBtn();
     }
     public void BtnRateGame()
     {
-        
+        TelneTroAds.Instance.RateUsBtn();
     }
     public void SettingBtn()
     {
@@ -186,7 +188,7 @@ public class GameManager : MonoBehaviour
     }
     public void KilledPerson()
     {
-        gameMsgs.text = "Oh no.. You hit a person";
+        lastMSg = "Oh no.. You hit a person";
         ShowMsnBriefing();
     }
     public void OkeyBtnParkPopUp()
