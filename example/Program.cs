@@ -86,8 +86,7 @@ public static class Host
         var gauge = New("FuelGauge", gm.dailGamePlay);
         gauge.AddComponent<Animator>();
         fuel.fuelImg = New("fuelImg", gauge).AddComponent<Image>();
-        shown.Add(New("InsideCam", bus));
-        shown.Last().SetActive(false);
+        Panel("InsideCam", false).transform.parent = bus.transform;
         fuel.totalFuel = 200f;
         fuel.insideCamActiveTime = 3f;
         var inside = bus.AddComponent<Inside_Passengers>();
@@ -103,8 +102,9 @@ public static class Host
         }
 
         var follow = New("Camera").AddComponent<SmoothFollow>();
-        foreach (var field in new (string, object)[] { ("target", bus.transform), ("rotationDamping", 3f), ("heightDamping", 2f) })
-            Serialize(follow, field.Item1, field.Item2);
+        Serialize(follow, "target", bus.transform);
+        Serialize(follow, "rotationDamping", 3f);
+        Serialize(follow, "heightDamping", 2f);
         var activator = New("TimedObjectActivator").AddComponent<TimedObjectActivator>();
         activator.entries.entries = new[]
         {

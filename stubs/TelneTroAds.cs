@@ -8,7 +8,6 @@ public class TelneTroAds
     public static TelneTroAds Instance = new TelneTroAds();
     public List<string> asked = new List<string>();
     public bool paid;
-    public bool adsRemoved;
 
     void Ask(string what)
     {
@@ -16,15 +15,10 @@ public class TelneTroAds
         Console.WriteLine("[ads] " + what);
     }
 
-    public void ShowBanner() => Ask(adsRemoved ? "ShowBanner: ads removed" : "ShowBanner");
+    public void ShowBanner() => Ask("ShowBanner");
     public void HideBanner() => Ask("HideBanner");
-    public void ShowInterstitial() => Ask(adsRemoved ? "ShowInterstitial: ads removed" : "ShowInterstitial");
+    public void ShowInterstitial() => Ask("ShowInterstitial");
     public void RateUsBtn() => Ask("RateUsBtn");
     public void MoreGamesBtn() => Ask("MoreGamesBtn");
-
-    public void Remove_Ads_Btn()
-    {
-        adsRemoved = paid;
-        Ask("Remove_Ads_Btn: " + (paid ? "paid" : "unpaid"));
-    }
+    public void Remove_Ads_Btn() => Ask("Remove_Ads_Btn: " + (paid ? "paid" : "unpaid"));
 }

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -85,10 +86,10 @@ public class GameScreenTests
         Assert.True(gm.pnWait.activeSelf);
         Assert.Equal(1f, gm.pnWait.GetComponent<Image>().alpha);
         gm.BtnReplay();
-        Assert.Equal("Loading", UnityEngine.SceneManagement.SceneManager.GetSceneAt(0).name);
+        Assert.Equal("Loading", SceneManager.GetSceneAt(0).name);
         Engine.Frame();
         GameManager.instance.BtnMainMenu();
-        Assert.Equal("MainMenu", UnityEngine.SceneManagement.SceneManager.GetSceneAt(0).name);
+        Assert.Equal("MainMenu", SceneManager.GetSceneAt(0).name);
     }
 
     [Fact]
@@ -117,7 +118,7 @@ public class GameScreenTests
         Assert.True(gm.nextBtn.activeSelf);
         Assert.Equal(2, Interstitials());
         gm.NextBtn();
-        Assert.Equal("Loading", UnityEngine.SceneManagement.SceneManager.GetSceneAt(0).name);
+        Assert.Equal("Loading", SceneManager.GetSceneAt(0).name);
         Assert.Equal(4, Preferences.Instance.Level);
         Assert.Equal(10, Preferences.Instance.UnlockLevel);
         Engine.Frame();

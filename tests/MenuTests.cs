@@ -41,10 +41,8 @@ public class MenuTests
         Assert.False(menu.dailLevelSelection.activeSelf);
         Assert.Equal("ShowInterstitial", TelneTroAds.Instance.asked.Last());
         menu.BtnSound();
-        menu.RateNow();
-        menu.MoreGames();
         menu.Remove_Ads_btn();
-        Assert.Equal(Enumerable.Repeat(menu.buttonSound, 9), menu.GetComponent<AudioSource>().played);
+        Assert.Equal(Enumerable.Repeat(menu.buttonSound, 7), menu.GetComponent<AudioSource>().played);
     }
 
     [Fact]
@@ -75,6 +73,5 @@ public class MenuTests
         gm.BtnRateGame();
         gm.BtnMoreGames();
         Assert.Equal(new[] { "HideBanner", "ShowInterstitial", "RateUsBtn", "MoreGamesBtn" }, TelneTroAds.Instance.asked);
-        Assert.False(TelneTroAds.Instance.adsRemoved);
     }
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
     {
         public GameObject gameObject;
         public Transform transform => gameObject.transform;
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
     }
 
@@ -59,7 +58,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new()
         {
-            var c = new T { gameObject = this, name = name };
+            var c = new T { gameObject = this };
             // A RectTransform takes the place of the Transform.
             if (c is Transform t) { components.Remove(transform); transform = t; }
             components.Add(c);
@@ -156,13 +155,13 @@ namespace UnityEngine
             Time.time += Time.deltaTime;
             foreach (var m in Scripts().Where(m => !m.awoken)) { m.awoken = true; m.Send("Awake"); }
             foreach (var m in Scripts().Where(m => !m.started)) { m.started = true; m.Send("Start"); }
-            foreach (var m in Scripts()) if (Live(m)) m.Send("Update");
+            foreach (var m in Scripts()) if (m.started && Live(m)) m.Send("Update");
             foreach (var r in routines.ToList())
             {
                 if (r.owner != null && !Live(r.owner)) routines.Remove(r);
                 else if (r.at <= Time.time) Step(r);
             }
-            foreach (var m in Scripts()) if (Live(m)) m.Send("LateUpdate");
+            foreach (var m in Scripts()) if (m.started && Live(m)) m.Send("LateUpdate");
         }
 
         static List<MonoBehaviour> Scripts() =>
