@@ -22,7 +22,7 @@ namespace UnityEngine
         public static void Destroy(Object obj, float t = 0f)
         {
             if (t <= 0f) Engine.Remove(obj);
-            else Engine.Add(null, Engine.Later(t, () => Engine.Remove(obj)));
+            else Engine.Add(Engine.Later(t, () => Engine.Remove(obj)));
         }
 
         public static void DestroyObject(Object obj) => Destroy(obj);
@@ -117,7 +117,7 @@ namespace UnityEngine
 
         public void StartCoroutine(string method) => StartCoroutine((IEnumerator)Send(method));
 
-        public void Invoke(string method, float time) => Engine.Add(null, Engine.Later(time, () => { if (this) Send(method); }));
+        public void Invoke(string method, float time) => Engine.Add(Engine.Later(time, () => { if (this) Send(method); }));
 
         internal object Send(string method, params object[] args)
         {
@@ -169,7 +169,7 @@ namespace UnityEngine
 
         static bool Live(MonoBehaviour m) => m && m.gameObject.activeInHierarchy;
 
-        internal static void Add(MonoBehaviour owner, IEnumerator it) => Step(new Routine { owner = owner, it = it });
+        internal static void Add(IEnumerator it) => Step(new Routine { it = it });
 
         internal static void Step(Routine r)
         {
