@@ -177,9 +177,9 @@ public class GameManager : MonoBehaviour
     public void DamagingCar(float damage)
     {
         currentHealth -= damage;
-        // Health starts at 1, so damage is a fraction of full health; GameOver is called on every
-        // hit while health stays at or below zero.
-        if (currentHealth <= 0)
+        // Health starts at 1, so damage is a fraction of full health; GameOver is called once, on
+        // the hit that leaves it at or below zero, and not after the level is complete.
+        if (currentHealth <= 0 && !isLC && !dailGameOver.activeSelf)
         {
             
             GameOver();      

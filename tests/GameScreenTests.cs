@@ -85,9 +85,15 @@ public class GameScreenTests
         Assert.Equal(2, Interstitials());
         Assert.True(gm.pnWait.activeSelf);
         Assert.Equal(1f, gm.pnWait.GetComponent<Image>().alpha);
+        gm.DamagingCar(0.5f);
+        Engine.Frame();
+        Assert.Equal(2, Interstitials());
         gm.BtnReplay();
         Assert.Equal("Loading", SceneManager.GetSceneAt(0).name);
         Engine.Frame();
+        GameManager.instance.LevelComplete();
+        GameManager.instance.DamagingCar(1f);
+        Assert.False(GameManager.instance.dailGameOver.activeSelf);
         GameManager.instance.BtnMainMenu();
         Assert.Equal("MainMenu", SceneManager.GetSceneAt(0).name);
     }
