@@ -177,8 +177,8 @@ public class GameManager : MonoBehaviour
     public void DamagingCar(float damage)
     {
         currentHealth -= damage;
-        // Health starts at 1, so damage is a fraction of full health; GameOver is called once, on
-        // the hit that leaves it at or below zero, and not after the level is complete.
+        // Health starts at 1, so damage is a fraction of full health; the hit that leaves it at or
+        // below zero calls GameOver, unless the game is already over or the level complete.
         if (currentHealth <= 0 && !isLC && !dailGameOver.activeSelf)
         {
             
